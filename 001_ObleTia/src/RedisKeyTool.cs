@@ -347,7 +347,7 @@ namespace ObleTia
         /// <returns></returns>
         public static long Increment(string key)
         {
-            return GetDatabase().StringIncrement(key, 1, CommandFlags.FireAndForget);
+            return GetDatabase().StringIncrement(key, 1);
         }
 
         /// <summary>
@@ -359,7 +359,7 @@ namespace ObleTia
         /// <returns></returns>
         public static long Decrement(string key,string value)
         {
-            return GetDatabase().HashDecrement(key, value, 1, CommandFlags.FireAndForget);
+            return GetDatabase().HashDecrement(key, value, 1);
         }
 
         /// <summary>
