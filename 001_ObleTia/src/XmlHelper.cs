@@ -50,12 +50,13 @@ namespace ObleTia
         /// <param name="message"></param>
         private static void Export_Log(string level, string message)
         {
+            DateTime now = DateTime.Now;
             string logDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
             lock (_logLocker)
             {
                 Directory.CreateDirectory(logDir);
-                File.AppendAllText(Path.Combine(logDir, DateTime.Now.ToString("yyyy-MM-dd") + ".log"),
-                    DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " [" + level + "] " + message + Environment.NewLine);
+                File.AppendAllText(Path.Combine(logDir, now.ToString("yyyy-MM-dd") + ".log"),
+                    now.ToString("yyyy-MM-dd HH:mm:ss") + " [" + level + "] " + message + Environment.NewLine);
             }
         }
     }
