@@ -2,6 +2,7 @@ using Newtonsoft.Json.Linq;
 using ObleTia;
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -47,6 +48,7 @@ namespace Tests
             RedisKeyTool.Set("pre:a", 1);
             RedisKeyTool.Set("pre:b", 2);
             RedisKeyTool.Set("other", 3);
+            ForgetConnection();
             var values = RedisKeyTool.Get_Prefix_Keys<int>("pre:");
             values.Sort();
             Assert.Equal(new[] { 1, 2 }, values);
@@ -56,6 +58,7 @@ namespace Tests
             Assert.False(RedisKeyTool.Exists("pre:a") || RedisKeyTool.IsSet("pre:a") || RedisKeyTool.Is_Key_Exist("pre:a"));
             Assert.False(RedisKeyTool.RemoveKey("pre:a"));
 
+            ForgetConnection();
             RedisKeyTool.Clear_All_Keys();
             Assert.False(RedisKeyTool.Exists("other"));
             Assert.Contains("[Info] Clear all keys,Finish.", File.ReadAllText(TodayLog()));
@@ -110,6 +113,16 @@ namespace Tests
             RedisKeyTool.GetDatabase().StringSet("t:notjson", "not json");
             Assert.Null(RedisKeyTool.Get<ProjectMonitorServerObject>("t:notjson"));
             Assert.Contains("[Error] Redis Get<T> Exception: ", File.ReadAllText(TodayLog()));
+        }
+
+        /// <summary>
+        /// Drops the shared connection, so the next RedisKeyTool call is a program's first one.
+        /// </summary>
+        private static void ForgetConnection()
+        {
+            FieldInfo field = typeof(RedisKeyTool).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+            ((IDisposable)field.GetValue(null))?.Dispose();
+            field.SetValue(null, null);
         }
 
         private static string TodayLog()

@@ -145,11 +145,11 @@ namespace ObleTia
         /// </summary>
         /// <param name="keyStr"></param>
         /// <param name="valueObj"></param>
-        public static void Set_Key_ObjectValue(string keyStr, object valueObj)
+        public static async void Set_Key_ObjectValue(string keyStr, object valueObj)
         {
             try
             {
-                GetDatabase().StringSetAsync(keyStr, Serialize(valueObj));
+                await GetDatabase().StringSetAsync(keyStr, Serialize(valueObj));
             }
             catch (Exception ex)
             {
@@ -234,7 +234,7 @@ namespace ObleTia
            
             try
             {
-                if(_instance != null)
+                if(Instance != null)
                 {
                     var endPoints = _instance.GetEndPoints(true);
                     foreach (var endPoint in endPoints)
@@ -264,7 +264,7 @@ namespace ObleTia
                 return list;
             try
             {
-                if(_instance != null)
+                if(Instance != null)
                 {
                     var endPoints = _instance.GetEndPoints();
                     foreach (var endPoint in endPoints)
