@@ -50,7 +50,7 @@ namespace ZenviBex
         {
             // BitConverter uses the machine's byte order, so both ends must share it; e.g. a body
             // length of 5 on a little-endian host gives 05 00 00 00.
-            byte[] headArray = new byte[8];
+            byte[] headArray = new byte[HeadLength];
             byte[] buf_bodyLength = BitConverter.GetBytes(this.bodyLength);
             byte[] buf_msgType = BitConverter.GetBytes((int)this.messageType);
             Buffer.BlockCopy(buf_bodyLength, 0, headArray, 0, buf_bodyLength.Length);

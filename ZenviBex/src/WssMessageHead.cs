@@ -49,7 +49,7 @@ namespace ZenviBex
         {
             // Length goes first and type at offset 4; BitConverter follows host byte order, so
             // sender and receiver must match.
-            byte[] headArray = new byte[8];
+            byte[] headArray = new byte[HeadLength];
             byte[] buf_bodyLength = BitConverter.GetBytes(this.bodyLength);
             byte[] buf_msgType = BitConverter.GetBytes((int)this.messageType);
             Buffer.BlockCopy(buf_bodyLength, 0, headArray, 0, buf_bodyLength.Length);
