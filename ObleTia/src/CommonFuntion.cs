@@ -286,8 +286,8 @@ namespace ObleTia
         public static int getLow4(byte data)
         {
             //获取低4位
-            int height = (data&0x0F);
-            return height;
+            int low = (data&0x0F);
+            return low;
         }
         /// <summary>
         /// 获取高字节2位
@@ -308,8 +308,8 @@ namespace ObleTia
         public static int getLow6(byte data)
         {
             //获取低6位
-            int height = (data & 0x3F);
-            return height;
+            int low = (data & 0x3F);
+            return low;
         }
     }
 }

@@ -73,8 +73,8 @@ namespace ObleTia
             Newtonsoft.Json.JsonSerializer serializer = new Newtonsoft.Json.JsonSerializer();
             StringReader sr = new StringReader(json);
             object o = serializer.Deserialize(new Newtonsoft.Json.JsonTextReader(sr), typeof(T));
-            T student = o as T;
-            return student;
+            T obj = o as T;
+            return obj;
         }
 
         public static List<T> DeserializeJsonToList<T>(string json) where T : class
