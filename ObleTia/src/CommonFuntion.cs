@@ -31,8 +31,7 @@ namespace ObleTia
         /// <returns></returns>
         public static int Combine_HightByte_LowByte_To_Int(byte hightByte,byte lowByte)
         {
-            int value = 0;
-            value = (hightByte << 8) | lowByte;
+            int value = (hightByte << 8) | lowByte;
             return value;
         }
 
@@ -85,7 +84,7 @@ namespace ObleTia
             int num = 0;
             for (int i = 0, j = hex.Length - 1; i < hex.Length; i++)
             {
-                num += HexChar2Value(hex.Substring(i, 1)) * (int)Math.Pow(16, (double)j);
+                num += HexChar2Value(hex.Substring(i, 1)) * (int)Math.Pow(16, j);
                 j -= 1;
             }
             return num.ToString();
@@ -189,8 +188,8 @@ namespace ObleTia
         /// <returns></returns>
         public static string GetAddrByByte(byte firstByte, byte secondByte)
         {
-            return ShowFeedBack_Hight5(int.Parse(firstByte.ToString())).ToString() + "." +
-                ShowFeedBack_Low3(int.Parse(firstByte.ToString())).ToString() + "." + secondByte.ToString();
+            return ShowFeedBack_Hight5(firstByte).ToString() + "." +
+                ShowFeedBack_Low3(firstByte).ToString() + "." + secondByte.ToString();
         }
         /// <summary>
         /// 由byte数组获得源地址:1.2.3
@@ -200,8 +199,8 @@ namespace ObleTia
         /// <returns></returns>
         public static string GetSourceAddrByByte(byte firstByte, byte secondByte)
         {
-            return ShowSourcAddress_Hight4(int.Parse(firstByte.ToString())).ToString() + "." +
-                ShowSourcAddress_Low4(int.Parse(firstByte.ToString())).ToString() + "." + secondByte.ToString();
+            return ShowSourcAddress_Hight4(firstByte).ToString() + "." +
+                ShowSourcAddress_Low4(firstByte).ToString() + "." + secondByte.ToString();
         }
         public static int ShowSourcAddress_Hight4(int inputValue)
         {

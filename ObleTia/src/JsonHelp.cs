@@ -93,9 +93,7 @@ namespace ObleTia
         /// <returns>JSON字符串</returns>
         public string DictionaryToJson(Dictionary<string, string> Dic)
         {
-            dynamic Dynamic = new System.Dynamic.ExpandoObject();
-            Dynamic = Dic;
-            return Newtonsoft.Json.JsonConvert.SerializeObject(Dynamic);
+            return Newtonsoft.Json.JsonConvert.SerializeObject(Dic);
         }
 
         public static T DeserializeAnonymousType<T>(string json, T anonymousTypeObject)
